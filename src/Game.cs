@@ -6,7 +6,7 @@ public class Game : MonoBehaviour
 public static Game singleton;
 public eRace PlayerRace;
 public eAIMode OpponentDifficulty;
-public eGameMode mode = eGameMode.Loading;
+public eGameMode mode = eGameMode.none;
 public int LevelID;
 
 [HideInInspector]
