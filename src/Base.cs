@@ -24,6 +24,7 @@ public class Base : MonoBehaviour
     public Transform _Gate;
     public RankBanner _RankBanner;
     public GameObject _BuildingModel;
+    public float _ShootRange = 10.0f;
 
 
     private int _troops = 1;
@@ -32,6 +33,7 @@ public class Base : MonoBehaviour
     private UnitLevel[] m_unit_levels;
     private UnitLevel m_current_unit_level;
     private float m_life_clock = 0.0f;
+    private float m_shoot_clock = 0.0f;
     private bool m_play = false;
     private GameObject selector;
     private TroopsShield troops_shield;
@@ -153,6 +155,7 @@ public class Base : MonoBehaviour
         if ( !m_play )
             return;
         HandleGrow();
+        HandleShoot();
     }
 
     #region Events
@@ -271,6 +274,38 @@ public class Base : MonoBehaviour
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// A tower of a race fires _TowerShootSpeed[_Level] arrows a second at the nearest unit of
+    /// another race within _ShootRange.
+    /// </summary>
+    void HandleShoot()
+    {
+        if (_Type != eBaseType.Tower || _Race == eRace.None)
+            return;
+
+        m_shoot_clock += Time.deltaTime;
+        if (m_shoot_clock < 1.0f / Commons._Singleton._TowerShootSpeed[_Level])
+            return;
+
+        Unit target = null;
+        float nearest = _ShootRange;
+        foreach (Unit u in Game.singleton.units)
+        {
+            float d = Vector3.Distance(transform.position, u.transform.position);
+            if (u._Race != _Race && d <= nearest)
+            {
+                nearest = d;
+                target = u;
+            }
+        }
+        if (target == null)
+            return;
+
+        m_shoot_clock = 0.0f;
+        GameObject arrow = (GameObject)Instantiate(Commons._Singleton._ArrowPrefabs[(int)_Race], transform.position, Quaternion.identity);
+        arrow.GetComponent<Arrow>().SetTarget(target.gameObject);
     }
 
     public void SendTroops(Base destination_base)

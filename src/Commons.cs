@@ -93,8 +93,9 @@ public class Commons: MonoBehaviour {
 		
 		Camera.main.transparencySortMode = TransparencySortMode.Orthographic;
 		
-		// _UnitLayers is hidden from the Inspector but must already hold at least three entries: 0
-		// for no race, then red and blue.
+		// _UnitLayers is hidden from the Inspector, so it is sized here with one entry per race: 0
+		// for no race, then red and blue; the other races stay on layer 0.
+		_UnitLayers = new int[System.Enum.GetValues (typeof(eRace)).Length];
 		_UnitLayers[0] = 0;
 		_UnitLayers[1] = LayerMask.NameToLayer ("UnitRed");
 		_UnitLayers[2] = LayerMask.NameToLayer ("UnitBlue");

@@ -54,6 +54,14 @@ public static System.Action onTroopsChanged;
 	Invoke("ShowToAd",10f);
 	}
 
+	void OnDisable()
+	{
+	onUnitCreated -= EvUnitCreated;
+	onUnitDestroyed -= EvUnitDestroyed;
+	onGameWon -= EvGameWon;
+	onGameOver -= EvGameOver;
+	}
+
 	void ShowToAd()
 	{
 	AdMobAndroid.createBanner("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX",AdMobAndroidAd.phone320x50,AdMobAdPlacement.TopCenter);
