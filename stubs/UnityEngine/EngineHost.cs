@@ -137,7 +137,7 @@ namespace UnityEngine
             {
                 bool builtIn = t.Namespace == "UnityEngine";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || builtIn) && (f.Attributes & FieldAttributes.NotSerialized) == 0)
+                    if ((f.IsPublic || builtIn) && !f.IsDefined(typeof(NonSerializedAttribute), false))
                         f.SetValue(to, Remap(f.GetValue(from), map));
             }
         }

@@ -57,7 +57,8 @@ namespace UnityEngine
         {
             this.name = name;
             all.Add(this);
-            transform = AddComponent<Transform>();
+            transform = new Transform { gameObject = this };
+            components.Add(transform);
         }
 
         public bool activeSelf { get { return active; } }
@@ -87,6 +88,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
