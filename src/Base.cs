@@ -361,20 +361,23 @@ public class Base : MonoBehaviour
             // Attackers are divided by the defense ratio and floored, e.g. 10 attackers at ratio 2
             // remove 5 defenders.
             int defense_damage = Mathf.FloorToInt( unit.TroopsNo / Commons._Singleton.GetDefenseRatio(_Type, _Level) );
-            _Troops -= defense_damage;
 
-            // Exactly zero leaves the base neutral. Below zero the attacker takes it with the
-            // surplus, e.g. 3 defenders hit for 5 leaves 2 for the attacker.
+            // Exactly zero leaves the base neutral. Past zero the attacker takes it with the
+            // surplus, e.g. 3 defenders hit for 5 leaves 2 for the attacker. The race changes before
+            // the troops are written and they are never negative, so Game does not count the old
+            // owner out while it still has troops, nor twice.
+            if (defense_damage > _Troops)
+            {
+                // captured
+                ChangeRace(unit._Race);
+                _Troops = defense_damage - _Troops;
+            }
+            else
+                _Troops -= defense_damage;
+
             if (_Troops == 0)
             {
                 ChangeRace(eRace.None);
-            }
-            if (_Troops < 0)
-            {
-                // captured
-                _Troops = -_Troops;
-                ChangeRace(unit._Race);
-                
             }
             Sfx.singleton.PlayMeleeCombat();
         }
