@@ -50,7 +50,9 @@ public static class LevelBuilder
 
         BuildCommons();
 
-        Obj("Game", null, Vector3.zero).AddComponent<Game>().PlayerRace = eRace.Red;
+        Game game = Obj("Game", null, Vector3.zero).AddComponent<Game>();
+        game.PlayerRace = eRace.Red;
+        game.LevelID = 1;
         Obj("GameGUI", null, Vector3.zero).AddComponent<GameGUI>().GUICamera = gui_camera;
         GameObject path = Obj("MovePath", null, Vector3.zero);
         path.AddComponent<MovePath>()._Line = path.AddComponent<LineRenderer>();
