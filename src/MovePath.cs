@@ -10,7 +10,6 @@ public class MovePath : MonoBehaviour
     public LineRenderer _Line;
 
     Vector3 gate_position;
-    Vector3 base_position;
     Vector3 gate_forward;
     bool activated;
 
@@ -23,21 +22,19 @@ public class MovePath : MonoBehaviour
     public void SetSource(Vector3 gate, Vector3 base_pos, Vector3 forward)
     {
         gate_position = gate;
-        base_position = base_pos;
         gate_forward = forward;
         activated = false;
     }
 
     /// <summary>
-    /// Runs from the base out through its gate, one unit along the gate's forward, then to target.
+    /// Leaves the gate straight ahead for one unit, then turns to the target.
     /// </summary>
     public void UpdatePath(Vector3 target)
     {
-        _Line.SetVertexCount(4);
-        _Line.SetPosition(0, base_position);
-        _Line.SetPosition(1, gate_position);
-        _Line.SetPosition(2, gate_position + gate_forward);
-        _Line.SetPosition(3, target);
+        _Line.SetVertexCount(3);
+        _Line.SetPosition(0, gate_position);
+        _Line.SetPosition(1, gate_position + gate_forward);
+        _Line.SetPosition(2, target);
         _Line.enabled = true;
 
         if (activated)
