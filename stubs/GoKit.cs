@@ -51,6 +51,7 @@ public class GoTween : AbstractGoTween
     readonly object target;
     readonly float duration;
     readonly GoTweenConfig config;
+    MemberInfo[] members;
     object[] start;
 
     public GoTween(object target, float duration, GoTweenConfig config)
@@ -83,8 +84,10 @@ public class GoTween : AbstractGoTween
     {
         if (target is UnityEngine.Object && !(UnityEngine.Object)target)
             return;
+        if (members == null)
+            members = config.properties.Select(p => Member(p.Key)).ToArray();
         if (start == null)
-            start = config.properties.Select(p => Get(Member(p.Key))).ToArray();
+            start = members.Select(Get).ToArray();
         float t = Ease(config.easeType, duration <= 0 ? 1f : Mathf.Clamp01(time / duration));
         for (int i = 0; i < start.Length; i++)
         {
@@ -92,7 +95,7 @@ public class GoTween : AbstractGoTween
             if (end is float) v = (float)start[i] + ((float)end - (float)start[i]) * t;
             else if (end is Color) v = Color.LerpUnclamped((Color)start[i], (Color)end, t);
             else v = Vector3.LerpUnclamped((Vector3)start[i], (Vector3)end, t);
-            Set(Member(config.properties[i].Key), v);
+            Set(members[i], v);
         }
     }
 
