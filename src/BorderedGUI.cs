@@ -188,11 +188,11 @@ public class BorderedGUI : MonoBehaviour {
 		if (Zaczepienie == eZaczepienie.PrawyGorny)
 			cz.x -= Wymiary.x;
 		if (Zaczepienie == eZaczepienie.LewyDolny)
-			cz.y += Wymiary.y;
+			cz.y -= Wymiary.y;
 		if (Zaczepienie == eZaczepienie.PrawyDolny)
 		{
 			cz.x -= Wymiary.x;
-			cz.y += Wymiary.y;
+			cz.y -= Wymiary.y;
 		}
         if (Zaczepienie == eZaczepienie.LewyCenter)
         {

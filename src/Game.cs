@@ -145,9 +145,9 @@ public static System.Action onTroopsChanged;
 	for(int i = 1;i!=4;i++)
 		{
 		bool alive = false;
-		// Defeat is reported only when the previous count was positive and the new one is
-		// negative, so a race that never had troops never triggers it.
-		if(RaceTroopsNo[i]>0)
+		// Defeat is reported only when the previous count was 0 or more (a last troop counts 0) and
+		// the new one is negative, so a race that never had troops never triggers it.
+		if(RaceTroopsNo[i]>=0)
 		alive = true;
 
 		RaceTroopsNo[i] = GetUnitsNo((eRace)i);

@@ -192,6 +192,21 @@ public class LevelTests
     }
 
     [Fact]
+    public void LosingTheLastTroopOneAtATimeLosesTheGame()
+    {
+        Play.Start();
+        Base red = Play.Base("RedFactory"), blue = Play.Base("BlueFactory");
+        blue.SendTroops(red);
+        Unit attacker = Game.singleton.units.Last();
+        attacker.TroopsNo = 1;
+        red._Troops = 1;
+        red.DeployTroops(attacker);
+
+        Assert.Equal(eRace.None, red._Race);
+        Assert.Equal(eGameMode.GameLost, Game.singleton.mode);
+    }
+
+    [Fact]
     public void PausePageResumesExitsAndRestarts()
     {
         Play.Start();

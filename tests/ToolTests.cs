@@ -94,7 +94,8 @@ public class ToolTests
 
         gui.Zaczepienie = BorderedGUI.eZaczepienie.PrawyDolny;
         gui.UpdateSize();
-        Assert.Equal(new Vector3(-100, 40, 0), mesh.vertices[0]);
+        // y grows downward, so a bottom anchor lifts the panel above its point.
+        Assert.Equal(new Vector3(-100, -40, 0), mesh.vertices[0]);
     }
 
     [Fact]
