@@ -232,8 +232,8 @@ public class Base : MonoBehaviour
 
     public void Upgrade()
     {
-        // At max level nothing happens: no effect and no cost.
-        if (_Level >= Commons._Singleton.MaxLevel)
+        // At max level, or short of the price, nothing happens: no effect and no cost.
+        if (_Level >= Commons._Singleton.MaxLevel || _Troops < m_current_unit_level.UpgradePrice)
             return;
 
         GameObject nfx = (GameObject)Instantiate(Commons._Singleton._BaseUpgradeFx, transform.position, Quaternion.AngleAxis(-90, Vector3.right) );

@@ -26,6 +26,7 @@ public class CameraControl : MonoBehaviour {
 	
 		singleton = this;
 			
+		target_pos = Target;
 		camera_pos = target_pos + Delta;		
 	}
 	
@@ -35,12 +36,18 @@ public class CameraControl : MonoBehaviour {
 		Game.onGameWon += onGameEnd;		
 	}
 
+	void OnDisable () {
+		Game.onGameStart -=onGameStart;
+		Game.onGameOver -= onGameEnd;
+		Game.onGameWon -= onGameEnd;
+	}
+
 	void onGameStart () {
 		play = true;
 	}
 	
 	void onGameEnd () {
-		play = true;
+		play = false;
 	}
 
 	//------------------------------------------------------------------------------------

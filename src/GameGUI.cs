@@ -73,7 +73,7 @@ bool base_hit = false;
 	}
 
 	void onGameStart() { play = true; }
-	void onGameEnd() { play = true; }
+	void onGameEnd() { play = false; }
 	void onGamePause() { play = false; }
 	void onGameResume() { play = true; }
 

@@ -83,7 +83,7 @@ public class TroopsBars : MonoBehaviour
 	bar_red._Maximum = max;
 	bar_red._ValueStart = counter;
 	bar_red._ValueEnd = counter + value_r;
-	counter+=value_r;
+	counter+=Mathf.Max(0.0f,value_r);
 	bar_red.UpdateBar();
 	}
 
@@ -92,7 +92,7 @@ public class TroopsBars : MonoBehaviour
 	bar_green._Maximum = max;
 	bar_green._ValueStart = counter;
 	bar_green._ValueEnd = counter + value_g;
-	counter+=value_g;
+	counter+=Mathf.Max(0.0f,value_g);
 	bar_green.UpdateBar();
 		}
 
@@ -101,7 +101,7 @@ public class TroopsBars : MonoBehaviour
 	bar_blue._Maximum = max;
 	bar_blue._ValueStart = counter;
 	bar_blue._ValueEnd = counter + value_b;
-	counter+=value_b;
+	counter+=Mathf.Max(0.0f,value_b);
 	bar_blue.UpdateBar();
 		}
 
