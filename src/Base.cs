@@ -324,17 +324,17 @@ public class Base : MonoBehaviour
         // The prefab is indexed by race value, so UnitPrefabs needs an entry for each race that
         // can send troops.
         GameObject u = (GameObject)Instantiate(Commons._Singleton.UnitPrefabs[(int)_Race], _Gate.position + r, _Gate.rotation);
-        var unit = u.GetComponent<NavMeshAgent>();
-        var u_unit = u.GetComponent<Unit>();
+        var agent = u.GetComponent<NavMeshAgent>();
+        var unit = u.GetComponent<Unit>();
         
-        if (unit)
+        if (agent)
         {
-            unit.velocity = _Gate.forward * 10.0f;
+            agent.velocity = _Gate.forward * 10.0f;
             if( destination_base )
-                unit.destination = destination_base._Gate.position;
-            u_unit.TroopsNo = n;
-            u_unit.Target = destination_base;
-            u_unit.SetRace(_Race);
+                agent.destination = destination_base._Gate.position;
+            unit.TroopsNo = n;
+            unit.Target = destination_base;
+            unit.SetRace(_Race);
             Sfx.singleton.PlayAttack();
         }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ClickButton : MonoBehaviour {
 			
-    private bool _diabled;
+    private bool disabled;
 
 	private int click;	
 	private bool push;
@@ -67,7 +67,7 @@ public class ClickButton : MonoBehaviour {
 
     void OnButton (int button)
     {
-        if (_diabled)
+        if (disabled)
             return;
 
         if (collider.Raycast(MenuSystem.singleton.GUICamera.ScreenPointToRay(Input.mousePosition), out hit, 100.0F))
@@ -110,7 +110,7 @@ public class ClickButton : MonoBehaviour {
 		// Reset even while disabled, so the next press can play its sound.
 		sfx_played = false;
 		
-        if (_diabled)
+        if (disabled)
             return;
 
         if (collider.Raycast (MenuSystem.singleton.GUICamera.ScreenPointToRay (Input.mousePosition), out hit, 100.0F)) {
@@ -161,14 +161,14 @@ public class ClickButton : MonoBehaviour {
             if (Body != null && _Normal != null)
                 Body.sprite = _Normal;
 
-            _diabled = false;
+            disabled = false;
         }
         if (!status)
         {
             if (Body != null && _Disabled != null)
                 Body.sprite = _Disabled;
             
-			_diabled = true;
+			disabled = true;
         }
     }
 }

@@ -74,11 +74,11 @@ public class cQuad
 		}
 		}
 
-	List<Vector3> verices = new List<Vector3>();  
+	List<Vector3> vertices = new List<Vector3>();  
 	List<Vector2> uvs = new List<Vector2>();
 	List<Vector2> uvs2 = new List<Vector2>();
 	List<Color> colors = new List<Color>();
-	List<int> indicies = new List<int>();
+	List<int> indices = new List<int>();
 
 	List<cMaterial> materials = new List<cMaterial>();
 	List<cQuad> quads = new List<cQuad>();
@@ -95,7 +95,7 @@ public class cQuad
 	}
 
 	[ContextMenu("sad")]
-	void ttest()
+	void TestFindMaterial()
 	{
 	materials.Clear();
 	int[] t = new int[1];
@@ -137,9 +137,9 @@ public class cQuad
 			return materials.Count-1;
 	}
 
-	void PrepareIdicies(int material_id)
+	void PrepareIndices(int material_id)
 	{
-		indicies.Clear();
+		indices.Clear();
 
 		int[] local = new int[6];
 		// Triangles 3-1-0 and 2-1-3 run clockwise seen from above, so faces point up.
@@ -159,13 +159,13 @@ public class cQuad
 				int ind_off = (quads[i].Y*_SizeX + quads[i].X)<<2;
 				for(int q = 0;q!=local.Length;q++)
 					{
-					indicies.Add(local[q]+ind_off);
+					indices.Add(local[q]+ind_off);
 					}
 
 				}
 			}
 
-		_mesh.SetTriangles(indicies.ToArray(),material_id);
+		_mesh.SetTriangles(indices.ToArray(),material_id);
 	}
 
 
@@ -205,14 +205,14 @@ public class cQuad
 		{
 		// Brush grid stride is _SizeX+1; this loop never touches the last row or column.
 		int ind  = i*(_SizeX+1) + u;
-		float m_id = ((float)u/(float)_SizeX);
-		float m_is = ((float)i/(float)_SizeY);
+		float noise_x = ((float)u/(float)_SizeX);
+		float noise_y = ((float)i/(float)_SizeY);
 
 		// Each material samples a separate noise region, with RandomPaints as its frequency and
 		// 0.59 as the paint threshold.
-		m_id += mat_id*5.0f;
-		m_is += mat_id*5.0f;
-		if(Mathf.PerlinNoise(m_id*RandomPaints[mat_id],m_is*RandomPaints[mat_id])>0.59f)
+		noise_x += mat_id*5.0f;
+		noise_y += mat_id*5.0f;
+		if(Mathf.PerlinNoise(noise_x*RandomPaints[mat_id],noise_y*RandomPaints[mat_id])>0.59f)
 		_brush_points[ind]  = mat_id;
 			
 		}
@@ -263,8 +263,8 @@ Generate();
 		ver[1] = new Vector3(_TileSize,0.0f,0.0f);
 		ver[2] = new Vector3(_TileSize,0.0f,_TileSize);
 		ver[3] = new Vector3(0.0f,0.0f,_TileSize);
-		verices.Clear();
-		indicies.Clear();
+		vertices.Clear();
+		indices.Clear();
 		uvs.Clear();
 		uvs2.Clear();
 		colors.Clear();
@@ -282,14 +282,14 @@ Generate();
 			for(int y = 0;y!=ver.Length;y++)
 			{
 			Vector3 ver_pos = ver[y] + piv - center;
-			verices.Add(ver_pos);
+			vertices.Add(ver_pos);
 			uvs.Add(new Vector2(ver_pos.x*UVScale,ver_pos.z*UVScale));
 			// Maps -200..200 to 0..1, clamped, e.g. x=0 gives 0.5.
 			uvs2.Add(new Vector2(Mathf.InverseLerp(-200.0f,200.0f,ver_pos.x),Mathf.InverseLerp(-200.0f,200.0f,ver_pos.z)));
 			
 
 					// Exactly one channel is set, picking which of the tile's textures this vertex
-					// shows, so colors stays the same length as verices.
+					// shows, so colors stays the same length as vertices.
 					if(q.materials[y] == 0)
 					colors.Add(new Color (1.0f,0.0f,0.0f,0.0f));
 					if(q.materials[y] == 1)
@@ -303,7 +303,7 @@ Generate();
 
 		// Clearing first keeps old triangles from indexing past the new vertex array.
 		_mesh.Clear();
-		_mesh.vertices = verices.ToArray();
+		_mesh.vertices = vertices.ToArray();
 		_mesh.uv = uvs.ToArray();
 		_mesh.uv2 = uvs2.ToArray();
 
@@ -311,15 +311,15 @@ Generate();
 		// call.
 		_mesh.subMeshCount = materials.Count;
 		for(int i = 0;i!=materials.Count;i++)
-		PrepareIdicies(i);
+		PrepareIndices(i);
 		
 		_mesh.colors = colors.ToArray();
 		_mesh.RecalculateBounds();
 		_mesh.RecalculateNormals();
 		_mesh.name = "Grid";
 
-		MeshFilter ren = GetComponent<MeshFilter>();
-		ren.mesh = _mesh;
+		MeshFilter filter = GetComponent<MeshFilter>();
+		filter.mesh = _mesh;
 	}
 
 	
@@ -331,8 +331,8 @@ Generate();
 	_brush_points = new int[(_SizeX+1)*(_SizeY+1)];
 
 	// Unlike the render mesh, corners are shared, giving one vertex per brush point.
-	List<Vector3> verices = new List<Vector3>();
-	List<int> indicies = new List<int>();
+	List<Vector3> vertices = new List<Vector3>();
+	List<int> indices = new List<int>();
 	Mesh picker = new Mesh();
 
 	Vector3 center = new Vector3((float)_TileSize*_SizeX*0.5f,0.0f,(float)_TileSize*_SizeY*0.5f);
@@ -342,7 +342,7 @@ Generate();
 				for(int u = 0; u!=_SizeX+1;u++)
 				{
 				Vector3 pos = new Vector3((float)u*_TileSize,0.0f,(float)i*_TileSize) - center;
-				verices.Add(pos);
+				vertices.Add(pos);
 				}
 				
 				int c = 0;
@@ -350,13 +350,13 @@ Generate();
 			{
 				for(int u = 0; u!=_SizeX;u++)
 				{
-				indicies.Add(c+_SizeX+1);
-				indicies.Add(c+1);
-				indicies.Add(c);
+				indices.Add(c+_SizeX+1);
+				indices.Add(c+1);
+				indices.Add(c);
 				
-				indicies.Add(c+_SizeX+1);
-				indicies.Add(c+_SizeX+1+1);
-				indicies.Add(c+1);
+				indices.Add(c+_SizeX+1);
+				indices.Add(c+_SizeX+1+1);
+				indices.Add(c+1);
 
 				c++;
 				}
@@ -366,8 +366,8 @@ Generate();
 
 		
 		picker.name  = "Picker Mesh";
-		picker.vertices = verices.ToArray();
-		picker.SetTriangles(indicies.ToArray(),0);
+		picker.vertices = vertices.ToArray();
+		picker.SetTriangles(indices.ToArray(),0);
 
 
 		
