@@ -161,8 +161,7 @@ public class AICost : MonoBehaviour
         // sort by move cost
         bases.Sort(delegate (cCost A, cCost B)
         {
-            float f = 0.0f;
-            f = (A.move_cost - B.move_cost);
+            float f = A.move_cost - B.move_cost;
             // Returns the sign rather than casting the difference to int, so distances less than 1
             // apart are not treated as equal.
             if (f < 0)

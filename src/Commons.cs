@@ -96,9 +96,9 @@ public class Commons: MonoBehaviour {
 		// _UnitLayers is hidden from the Inspector, so it is sized here with one entry per race: 0
 		// for no race, then red and blue; the other races stay on layer 0.
 		_UnitLayers = new int[System.Enum.GetValues (typeof(eRace)).Length];
-		_UnitLayers[0] = 0;
-		_UnitLayers[1] = LayerMask.NameToLayer ("UnitRed");
-		_UnitLayers[2] = LayerMask.NameToLayer ("UnitBlue");
+		_UnitLayers[(int)eRace.None] = 0;
+		_UnitLayers[(int)eRace.Red] = LayerMask.NameToLayer ("UnitRed");
+		_UnitLayers[(int)eRace.Blue] = LayerMask.NameToLayer ("UnitBlue");
 		
 	}
 

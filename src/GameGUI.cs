@@ -135,8 +135,7 @@ void Update ()
 		Vector3 new_pos =  MouseToWorld();
 		// Reversed so the view follows the finger, e.g. a drag of 0.1 screen width to the right
 		// adds -0.8 to x.
-		Vector3 velo = (grab_pos - new_pos) * 8.0f;
-		velocity += velo;
+		velocity += (grab_pos - new_pos) * 8.0f;
 		grab_pos = new_pos;
 
 
@@ -286,7 +285,6 @@ void Update ()
 		// so HUD items line up with world objects.
 		Vector3 screen_pos = Camera.main.WorldToScreenPoint(world_pos);
 		screen_pos.z = depth;
-		Vector3 cam_pos = GUICamera.ScreenToWorldPoint(screen_pos);
-		return cam_pos;
+		return GUICamera.ScreenToWorldPoint(screen_pos);
 	}
 }

@@ -228,7 +228,7 @@ Generate();
 	quads.Clear();
 
 	// Centres the mesh on the origin, e.g. 32 tiles of 0.2 give a span of -3.2..3.2.
-	Vector3 center = new Vector3((float)_TileSize*_SizeX*0.5f,0.0f,(float)_TileSize*_SizeY*0.5f);
+	Vector3 center = new Vector3(_TileSize*_SizeX*0.5f,0.0f,_TileSize*_SizeY*0.5f);
 	
 	for(int i = 0;i!=_SizeY;i++)
 		for(int u = 0; u!=_SizeX;u++)
@@ -240,8 +240,7 @@ Generate();
 		quad.mask.Add(_brush_points[q_ind+1]);
 		quad.mask.Add(_brush_points[q_ind+_SizeX + 1+1]);
 		quad.mask.Add(_brush_points[q_ind+(_SizeX+1)]);
-		Vector3 pos = new Vector3((float)u*_TileSize,0.0f,(float)i*_TileSize);
-		quad.pos = pos;
+		quad.pos = new Vector3(u*_TileSize,0.0f,i*_TileSize);
 		quad.X = u;
 		quad.Y = i;
 		quad.Sort();
@@ -335,13 +334,13 @@ Generate();
 	List<int> indices = new List<int>();
 	Mesh picker = new Mesh();
 
-	Vector3 center = new Vector3((float)_TileSize*_SizeX*0.5f,0.0f,(float)_TileSize*_SizeY*0.5f);
+	Vector3 center = new Vector3(_TileSize*_SizeX*0.5f,0.0f,_TileSize*_SizeY*0.5f);
 	
 
 					for(int i = 0;i!=_SizeY+1;i++)
 				for(int u = 0; u!=_SizeX+1;u++)
 				{
-				Vector3 pos = new Vector3((float)u*_TileSize,0.0f,(float)i*_TileSize) - center;
+				Vector3 pos = new Vector3(u*_TileSize,0.0f,i*_TileSize) - center;
 				vertices.Add(pos);
 				}
 				
