@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The level's jobs, played through the example's level and commands.
+/// What the level does, played through the example's level and commands.
 /// </summary>
 public class LevelTests
 {

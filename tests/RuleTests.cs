@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, on a freshly built level.
+/// The rules the level plays by, on a freshly built level.
 /// </summary>
 public class RuleTests
 {
