@@ -125,21 +125,21 @@ public class AICost : MonoBehaviour
             return;
     }
 
-    public Base getRandomEmpty(int spreed)
+    public Base getRandomEmpty(int spread)
     {
         if (empty_costs.Count == 0)
             return null;
-        return getRandom(empty_costs, spreed);
+        return getRandom(empty_costs, spread);
     }
 
-    public Base getRandomEnemy(int spreed)
+    public Base getRandomEnemy(int spread)
     {
         if (enemies_costs.Count == 0)
             return null;
-        return getRandom(enemies_costs, spreed);
+        return getRandom(enemies_costs, spread);
     }
 
-    public Base getRandomAlly(int spreed, bool nearest)
+    public Base getRandomAlly(int spread, bool nearest)
     {
         if (allies_costs.Count == 0)
         {
@@ -151,10 +151,10 @@ public class AICost : MonoBehaviour
 
     /// <summary>
     /// Sorts the given list in place by ascending distance, then picks at random among the first
-    /// spreed entries. With spreed 2 and five targets, the result is the nearest or second nearest.
+    /// spread entries. With spread 2 and five targets, the result is the nearest or second nearest.
     /// With one target, it is always that one.
     /// </summary>
-    Base getRandom(List<cCost> bases, int spreed)
+    Base getRandom(List<cCost> bases, int spread)
     {
         if (bases.Count == 0)
             return null;
@@ -172,7 +172,7 @@ public class AICost : MonoBehaviour
         });
 
 
-        int j = UnityEngine.Random.Range(0, Mathf.Min( spreed, bases.Count) );
+        int j = UnityEngine.Random.Range(0, Mathf.Min( spread, bases.Count) );
 
         return bases[j].target;
     }
